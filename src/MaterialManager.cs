@@ -129,6 +129,10 @@ public class MaterialManager : Singleton<MaterialManager>
         }
 
         activeGradientColor = colors[colorIndex];
+        if (MaterialUpdated != null)
+        {
+            MaterialUpdated(activeGradientColor);
+        }
 
         // Stops fades still running from the previous theme so two coroutines never pull one
         // material towards different colours.

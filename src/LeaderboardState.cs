@@ -1,0 +1,7 @@
+public enum LeaderboardState
+{
+    LoginView,
+    NewUserNameView,
+    UpdateUserNameView,
+    LeaderboardView
+}
