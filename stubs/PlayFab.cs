@@ -1,7 +1,7 @@
 // Stand-in for the PlayFab client SDK (PlayFab, PlayFab.ClientModels) and the title's server: an
 // in-memory server (TitleServer) that keeps accounts by custom id, ranks statistics (the highest
 // value sent is kept), stores user data and title data, and answers each call on a later frame.
-// Its content (title data, other players) is read from playfab-title.json beside the program.
+// Its content (title data, other players) is read from stubs/playfab-title.json, copied beside the program.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,7 +42,7 @@ namespace PlayFab
         /// <summary>Reads the content file anew: its players and title data, no other account, nobody logged in.</summary>
         public static void Load(string path = null)
         {
-            var content = JObject.Parse(File.ReadAllText(path ?? Path.Combine(AppContext.BaseDirectory, "playfab-title.json")));
+            var content = JObject.Parse(File.ReadAllText(path ?? Path.Combine(AppContext.BaseDirectory, "stubs", "playfab-title.json")));
             newPlayerCountry = Country((string)content["newPlayerCountry"]);
             TitleData = ((JObject)content["titleData"]).Properties().ToDictionary(p => p.Name, p => p.Value.ToString());
             Players = content["players"].Select(p => new Player

@@ -46,6 +46,8 @@ public class UniWebView : MonoBehaviour
             var response = await http.GetAsync(uri);
             return ((int)response.StatusCode, await response.Content.ReadAsStringAsync());
         });
+        // Fetched at once; the page or its error is reported on the next frame.
+        try { loading.Wait(); } catch (AggregateException) { }
     }
 
     public void Reload() => Load(Url);

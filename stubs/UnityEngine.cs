@@ -79,6 +79,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>()
         {
@@ -154,6 +155,8 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform>();
         public Vector3 position { get; set; }
         public Quaternion rotation { get; set; }
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
 
         public Transform parent
         {
