@@ -55,7 +55,7 @@ public class DataManager : Singleton<DataManager>
             ObscuredPrefs.Save();
             GameManager.Instance.UpdateGameScoreUI();
         }
-        Debug.Log("Saving Score... " + score);
+        LeaderboardManager.Instance.ProgressBar.UpdateLabel("Saving Score...");
         SaveDataToPlayFab(score);
     }
 
