@@ -21,7 +21,7 @@ public class UniWebView : MonoBehaviour
     public event WebContentProcessTerminatedDelegate OnWebContentProcessTerminated;
 
     static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-    Task<(int status, string page)> loading;
+    (int status, string page, string error)? loaded;
     public string Url { get; private set; }
     public string Page { get; private set; }
     public bool Shown { get; private set; }
@@ -36,18 +36,24 @@ public class UniWebView : MonoBehaviour
     public void SetSpinnerText(string text) => SpinnerText = text;
     public void UpdateFrame() => Frame = ReferenceRectTransform != null ? ReferenceRectTransform.rect : Frame;
 
+    // Fetched at once; the page or its error is reported on the next frame.
     public void Load(string url)
     {
         Url = url;
-        loading = Task.Run(async () =>
+        try
         {
             var uri = new Uri(url);
-            if (uri.IsFile) return (200, await File.ReadAllTextAsync(uri.LocalPath));
-            var response = await http.GetAsync(uri);
-            return ((int)response.StatusCode, await response.Content.ReadAsStringAsync());
-        });
-        // Fetched at once; the page or its error is reported on the next frame.
-        try { loading.Wait(); } catch (AggregateException) { }
+            if (uri.IsFile) loaded = (200, File.ReadAllText(uri.LocalPath), null);
+            else
+            {
+                var response = http.GetAsync(uri).GetAwaiter().GetResult();
+                loaded = ((int)response.StatusCode, response.Content.ReadAsStringAsync().GetAwaiter().GetResult(), null);
+            }
+        }
+        catch (Exception e) when (e is IOException || e is HttpRequestException || e is UriFormatException || e is TaskCanceledException || e is UnauthorizedAccessException)
+        {
+            loaded = (-1, null, e.Message);
+        }
     }
 
     public void Reload() => Load(Url);
@@ -56,16 +62,12 @@ public class UniWebView : MonoBehaviour
 
     void Update()
     {
-        if (loading != null && loading.IsCompleted)
+        if (loaded is var (status, page, error))
         {
-            var done = loading;
-            loading = null;
-            if (done.IsCompletedSuccessfully)
-            {
-                Page = done.Result.page;
-                OnPageFinished?.Invoke(this, done.Result.status, Url);
-            }
-            else OnPageErrorReceived?.Invoke(this, -1, done.Exception.InnerException.Message);
+            loaded = null;
+            Page = page;
+            if (error == null) OnPageFinished?.Invoke(this, status, Url);
+            else OnPageErrorReceived?.Invoke(this, status, error);
         }
         if (Shown && Input.GetKeyDown(KeyCode.Escape) && (OnShouldClose?.Invoke(this) ?? true))
         {
