@@ -132,11 +132,11 @@ namespace PlayFab
         public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback) =>
             Send(_ =>
             {
-                bool known = TitleServer.Players.Any(p => p.CustomId == request.CustomId);
+                int accounts = TitleServer.Players.Count;
                 session = TitleServer.Login(request.CustomId, request.CreateAccount == true);
                 return new LoginResult
                 {
-                    PlayFabId = session.Id, SessionTicket = Guid.NewGuid().ToString("N"), NewlyCreated = !known,
+                    PlayFabId = session.Id, SessionTicket = Guid.NewGuid().ToString("N"), NewlyCreated = TitleServer.Players.Count > accounts,
                     InfoResultPayload = request.InfoRequestParameters?.GetPlayerProfile == true
                         ? new GetPlayerCombinedInfoResultPayload { PlayerProfile = TitleServer.Profile(session, new PlayerProfileViewConstraints { ShowDisplayName = true, ShowLocations = true }) }
                         : null

@@ -230,11 +230,17 @@ namespace UnityEngine
             catch (Exception e) { Debug.LogException(e is TargetInvocationException t ? t.InnerException : e); return failed; }
         }
 
-        internal static void Call(MonoBehaviour b, string name)
+        static MethodInfo Method(MonoBehaviour b, string name)
         {
             var key = (b.GetType(), name);
             if (!methods.TryGetValue(key, out var m))
                 methods[key] = m = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
+            return m;
+        }
+
+        internal static void Call(MonoBehaviour b, string name)
+        {
+            var m = Method(b, name);
             // A Start that returns IEnumerator runs as a coroutine, as in the engine.
             if (m != null && Guard(() => m.Invoke(b, null), null) is IEnumerator routine) b.StartCoroutine(routine);
         }
@@ -280,7 +286,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(i)) continue;
                 if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
-                var m = i.owner.GetType().GetMethod(i.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
+                var m = Method(i.owner, i.method);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
                 else Guard(() => m.Invoke(i.owner, null), null);
             }
