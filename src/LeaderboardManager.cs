@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -252,9 +253,8 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 		previousWeekleyRank = 0;
 		weeklyLeaderboardPosition = null;
 		globalLeaderboardPosition = null;
-		// Clears any listener's current list before the three loads start; this throws if nothing
-		// has subscribed yet, unlike the null-checked calls in the Show methods.
-		OnLeaderboardLoaded(new List<PlayerLeaderboardEntry>(),null);
+		// Clears any listener's current list before the three loads start.
+		OnLeaderboardLoaded?.Invoke(new List<PlayerLeaderboardEntry>(),null);
 		// The three loads run at the same time and finish in any order. Only the daily load ends
 		// the loading view and shows a list, so the daily tab is the default and other tabs may
 		// still be disabled when it appears.
@@ -311,10 +311,9 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 			}
 			
 			globalLeaderboardPosition = result.Leaderboard[0];
-			// Assumes the profile has at least one location with a country code; an empty location
-			// list or a null code throws inside the callback. All three loaders write this field,
-			// so the last response to arrive sets it.
-			playerCountryCode = result.Leaderboard[0].Profile.Locations[0].CountryCode.Value;
+			// A profile without a location or country code keeps the previous value. All three
+			// loaders write this field, so the last response to arrive sets it.
+			playerCountryCode = result.Leaderboard[0].Profile.Locations?.FirstOrDefault()?.CountryCode ?? playerCountryCode;
          // The rank stored on the previous load is kept as the previous rank before being
          // overwritten; -1 means no rank was ever stored.
          previousGlobalRank =  PlayerPrefs.GetInt("GlobalRank",-1);
@@ -374,7 +373,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 			}
 		}, result =>{
 			weeklyLeaderboardPosition = result.Leaderboard[0];
-			playerCountryCode = result.Leaderboard[0].Profile.Locations[0].CountryCode.Value;
+			playerCountryCode = result.Leaderboard[0].Profile.Locations?.FirstOrDefault()?.CountryCode ?? playerCountryCode;
 			previousWeekleyRank = PlayerPrefs.GetInt("WeeklyRank",-1);
 			PlayerPrefs.SetInt("WeeklyRank",weeklyLeaderboardPosition.Position);
 		PlayFabClientAPI.GetLeaderboard(new GetLeaderboardRequest(){
@@ -426,7 +425,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 			}
 		}, result =>{
 			dailyLeaderboardPosition = result.Leaderboard[0];
-			playerCountryCode = result.Leaderboard[0].Profile.Locations[0].CountryCode.Value;
+			playerCountryCode = result.Leaderboard[0].Profile.Locations?.FirstOrDefault()?.CountryCode ?? playerCountryCode;
 			previousDailyRank = PlayerPrefs.GetInt("DailyRank",-1);
 			PlayerPrefs.SetInt("DailyRank",dailyLeaderboardPosition.Position);
 		PlayFabClientAPI.GetLeaderboard(new GetLeaderboardRequest(){
@@ -495,8 +494,8 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 		// Lists are shown only on the game-over screens; in other states the call only logs.
 		if(GameManager.Instance.gameState == GameManager.GameState.over || GameManager.Instance.gameState == GameManager.GameState.preGameOver)
 		{	
-			// Clears the view before listing; this throws when no listener has subscribed.
-			OnLeaderboardLoaded(new List<PlayerLeaderboardEntry>(),null);
+			// Clears the view before listing.
+			OnLeaderboardLoaded?.Invoke(new List<PlayerLeaderboardEntry>(),null);
 			AnalyticsManager.Instance.Custom("show_overall_leaderboard");
 			ResetLeaderboardTabs();
 			GlobalLeaderboardActiveButton.SetActive(true);
@@ -531,7 +530,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 	{
 		if(GameManager.Instance.gameState == GameManager.GameState.over || GameManager.Instance.gameState == GameManager.GameState.preGameOver)
 		{	
-			OnLeaderboardLoaded(new List<PlayerLeaderboardEntry>(),null);
+			OnLeaderboardLoaded?.Invoke(new List<PlayerLeaderboardEntry>(),null);
 			AnalyticsManager.Instance.Custom("show_weekly_leaderboard");
 			ResetLeaderboardTabs();
 			WeeklyLeaderboardActiveButton.SetActive(true);
@@ -562,7 +561,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 	{
 		if(GameManager.Instance.gameState == GameManager.GameState.over || GameManager.Instance.gameState == GameManager.GameState.preGameOver)
 		{	
-			OnLeaderboardLoaded(new List<PlayerLeaderboardEntry>(),null);
+			OnLeaderboardLoaded?.Invoke(new List<PlayerLeaderboardEntry>(),null);
 			AnalyticsManager.Instance.Custom("show_daily_leaderboard");
 			ResetLeaderboardTabs();
 			DailyLeaderboardActiveButton.SetActive(true);

@@ -71,6 +71,10 @@ public class LeaderboardTests
         scene.Click("LeaderboardButton");
         Play.Until(DailyShown);
         Assert.Equal(3, LeaderboardManager.Instance.previousDailyRank);
+
+        Me.Country = null;
+        scene.Click("LeaderboardButton");
+        Play.Until(DailyShown);
     }
 
     [Fact]
