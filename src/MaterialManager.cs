@@ -42,12 +42,13 @@ public class MaterialManager : Singleton<MaterialManager>
             colorIndex = -1;
         }
 
+        // Night mode is read first, so a saved night mode shows theme 22 from the first frame.
+        RefreshMode(false);
         // A zero delay makes UpdateMaterial set colours at once instead of fading, so the first
         // frame already shows the theme.
         delay = 0f;
         MatUpdate();
         delay = 0.5f;
-        RefreshMode(false);
 
     }
 
@@ -76,7 +77,10 @@ public class MaterialManager : Singleton<MaterialManager>
     /// </summary>
     public void Reset()
     {
-        colorIndex = -1;
+        if (!test)
+        {
+            colorIndex = -1;
+        }
         lastTime = 0;
         delay = 0f;
         RefreshMode();

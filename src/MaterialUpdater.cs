@@ -17,8 +17,8 @@ public class MaterialUpdater : MonoBehaviour {
 	
     public void MaterialUpdated(GradientColor colors)
     {
-        // StartCoroutine needs an active object, so inactive ones skip the update.
-        if (gameObject.activeSelf)
+        // StartCoroutine needs an object active in the hierarchy, so others skip the update.
+        if (gameObject.activeInHierarchy)
         {
             StartCoroutine(UpdateMaterial(colors, 4));
         }

@@ -57,6 +57,7 @@ public class SceneTests
         PlayerPrefs.SetInt("NightMode", 1);
         var scene = new GameScene();
         EngineLoop.Run(0.1f);
+        Assert.True(scene.Themes.targetMaterials[0].color == scene.Themes.colors[22].MainColor);
         Play.Tap();
         EngineLoop.Run(scene.Themes.changeInterval + 1);
         Assert.Equal(22, scene.Themes.colorIndex);
