@@ -77,7 +77,11 @@ public class RewardsManager : Singleton<RewardsManager>
         // resumes cycling.
         CancelInvoke();
         RewardsMessage.text = message;
-        InvokeRepeating("UpdateLable", lableRefreshRate, lableRefreshRate);
+        // Before any active rewards payload there are no messages to rotate.
+        if (lables != null)
+        {
+            InvokeRepeating("UpdateLable", lableRefreshRate, lableRefreshRate);
+        }
     }
     private void OnPageFinished(UniWebView webView, int statusCode, string url)
     {
@@ -101,8 +105,8 @@ public class RewardsManager : Singleton<RewardsManager>
         {
             ProgressBar.UpdateLabel(string.Format("", (object)("")));
             Debug.Log("Loading WebView");
-            // A new component is added on every call. HideWebView, DestroyWebView and
-            // ReloadWebView need this reference to be non-null.
+            // A new component is added on every call. DestroyWebView needs this reference to be
+            // non-null; HideWebView and ReloadWebView skip the view while it is null (offline).
             webView = webViewGameObject.AddComponent<UniWebView>();
             webView.SetShowSpinnerWhileLoading(true);
             webView.OnPageFinished += OnPageFinished;
@@ -134,8 +138,11 @@ public class RewardsManager : Singleton<RewardsManager>
     }
     public void HideWebView()
     {
-        webView.Hide(false, UniWebViewTransitionEdge.None, 0.4F);
-        DestroyWebView();
+        if (webView != null)
+        {
+            webView.Hide(false, UniWebViewTransitionEdge.None, 0.4F);
+            DestroyWebView();
+        }
         Singleton<AnalyticsManager>.Instance.Custom("Reward Page Closed");
     }
     public void DestroyWebView()
@@ -143,12 +150,16 @@ public class RewardsManager : Singleton<RewardsManager>
         webView.OnPageFinished -= OnPageFinished;
         webView.OnShouldClose -= OnWebViewShouldClose;
         Destroy(webView);
-        // Later calls that use webView before ShowRewardView runs again will hit this null.
+        // Calls of DestroyWebView before ShowRewardView runs again will hit this null.
         webView = null; // Gets rid of the reference
         Debug.Log("WebView Destroyed");
     }
     public void ReloadWebView()
     {
+        if (webView == null)
+        {
+            return;
+        }
         webView.Reload();
         webView.SetSpinnerText("Loading Reward Page..");
         ProgressBar.UpdateLabel(string.Format("", (object)("")));

@@ -91,6 +91,9 @@ public class RewardsTests
         scene.Click("RewardsButton");
         Assert.Equal("Internet connection is required to load Reward Page!", Play.Text("RewardBarLabel"));
         Assert.Null(GameObject.Find("WebView").GetComponent<UniWebView>());
+        scene.Click("ReloadRewardsButton");
+        scene.Click("CloseRewardsButton");
+        Assert.False(Play.Shown("RewardPanel"));
     }
 
     [Fact]
