@@ -98,10 +98,9 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 			if(PlayerPrefs.GetInt("SkipUserName", -1) == -1)
 			{
 				PlayerPrefs.SetInt("SkipUserName",1);
-				DataManager DataManager = DataManager.Instance;
 				var dict = new Dictionary<string, string>();
 				dict.Add("skip_username","true");
-				DataManager.SavePlayerData(dict);
+				DataManager.Instance.SavePlayerData(dict);
                 if (DynamicData.Config.ui_displayname_showtoast)
                 {
                     NotificationManager.Instance.ShowToastOnUiThread(DynamicData.Config.ui_displayname_toastmessage);
@@ -153,8 +152,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 		LeaderboardRetryButton.GetComponentInChildren<Text>().text = "Retry";
 
 
-		// The format argument is unused because the text has no placeholder.
-		ProgressBar.UpdateLabel(string.Format("Saving Score...",0));
+		ProgressBar.UpdateLabel("Saving Score...");
 		ProgressBar.UpdateProgress(0);
 		loadingBarCoroutine = StartCoroutine(LoadingBar());
 	}
@@ -191,7 +189,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 
 	public void LoggingInMessage()
 	{
-		ProgressBar.UpdateLabel(string.Format("Logging in..", 0));
+		ProgressBar.UpdateLabel("Logging in..");
 		ProgressBar.UpdateProgress(0);
 	}
 
@@ -236,7 +234,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 	}
 	public void DelayedLoadLeader(float delay=0f)
 	{
-		ProgressBar.UpdateLabel(string.Format("Loading Leaderboard...", 0));
+		ProgressBar.UpdateLabel("Loading Leaderboard...");
 		Debug.Log("Waiting for sync. Reloading in "+delay+" seconds");
 		// 2.5 seconds is treated as the normal wait, and only other delays are reported to
 		// analytics.
@@ -286,7 +284,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 				if(result.Leaderboard[0].StatValue > DataManager.Instance.maxDistance)
 				{
 					Debug.Log("Updating Local Value");
-					DataManager.Instance.maxDistance = (int)result.Leaderboard[0].StatValue;
+					DataManager.Instance.maxDistance = result.Leaderboard[0].StatValue;
 					ObscuredPrefs.SetInt("MaxDistance", DataManager.Instance.maxDistance);
 					ObscuredPrefs.Save();
 					GameManager.Instance.UpdateGameScoreUI();
@@ -328,9 +326,9 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 					ShowDisplayName = true
 				}
                     },
-					GetLeaderboard => {
+					result_all => {
                         Log.i("Global Leaderboard Downloaded");
-						globalLeaderboard = GetLeaderboard.Leaderboard;
+						globalLeaderboard = result_all.Leaderboard;
 
 						// When the player is among the top entries, the list copy replaces the
 						// around-player entry so both show the same data and stored rank.
@@ -350,13 +348,13 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 					},
                         error => {
 							Log.e("Failed to load overall leaderboard : "+error.ErrorMessage);
-							Singleton<LeaderboardManager>.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
+							LeaderboardManager.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
                         }); 
         },
         error => {
 			StopAllCoroutines();
         	Log.e("Failed to load leaderboard Position: "+error.ErrorMessage);
-			Singleton<LeaderboardManager>.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
+			LeaderboardManager.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
         });
     }	
 
@@ -404,12 +402,12 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 					},
                         error => {
 							Log.e("Failed to load weekly leaderboard : "+error.ErrorMessage);
-							Singleton<LeaderboardManager>.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
+							LeaderboardManager.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
                         }); 
         },
         error => {
         	Log.e("Failed to load leaderboard Position: "+error.ErrorMessage);
-			Singleton<LeaderboardManager>.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
+			LeaderboardManager.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
         });   
     }	
     void LoadDailyLeaderboard()
@@ -462,12 +460,12 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 					},
                         error => {
 							Log.e("Failed to load daily leaderboard : "+error.ErrorMessage);
-							Singleton<LeaderboardManager>.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
+							LeaderboardManager.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
                         }); 
         },
         error => {
         	Log.e("Failed to load leaderboard Position: "+error.ErrorMessage);
-			Singleton<LeaderboardManager>.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
+			LeaderboardManager.Instance.ShowLoadingError("Failed to load leaderboard!.. Please try again");
         });
     }
 

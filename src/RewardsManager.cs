@@ -29,9 +29,9 @@ public class RewardsManager : Singleton<RewardsManager>
     public RectTransform panel;
     private void Start()
     {
-        ProgressBar.UpdateLabel(string.Format("Loading Reward Page..", (object)("")));
+        ProgressBar.UpdateLabel("Loading Reward Page..");
         ProgressBar.UpdateProgress(0);
-        Singleton<DataSyncManager>.Instance.RewardsUpdated += RewardsUpdated;
+        DataSyncManager.Instance.RewardsUpdated += RewardsUpdated;
         RewardsButton.SetActive(false);
         RewardsMessage.text = "";
     }
@@ -41,7 +41,7 @@ public class RewardsManager : Singleton<RewardsManager>
     /// </summary>
     void UpdateLable()
     {
-        RewardsMessage.text = (lables[lableCounter]);
+        RewardsMessage.text = lables[lableCounter];
         lableCounter++;
         if (lableCounter % lables.Count == 0)
             lableCounter = 0;
@@ -86,7 +86,7 @@ public class RewardsManager : Singleton<RewardsManager>
     private void OnPageFinished(UniWebView webView, int statusCode, string url)
     {
         Debug.Log("WebView Loaded");
-        Singleton<AnalyticsManager>.Instance.Custom("Reward Page Loaded");
+        AnalyticsManager.Instance.Custom("Reward Page Loaded");
         // Re-applies the frame from ReferenceRectTransform after the page finishes loading.
         webView.UpdateFrame();
     }
@@ -100,10 +100,10 @@ public class RewardsManager : Singleton<RewardsManager>
     }
     public void ShowRewardView()
     {
-        Singleton<AnalyticsManager>.Instance.Custom("Reward Page Clicked");
-        if(Singleton<AnalyticsManager>.Instance.IsConnectedToInternet())
+        AnalyticsManager.Instance.Custom("Reward Page Clicked");
+        if(AnalyticsManager.Instance.IsConnectedToInternet())
         {
-            ProgressBar.UpdateLabel(string.Format("", (object)("")));
+            ProgressBar.UpdateLabel("");
             Debug.Log("Loading WebView");
             // A new component is added on every call. DestroyWebView needs this reference to be
             // non-null; HideWebView and ReloadWebView skip the view while it is null (offline).
@@ -123,7 +123,7 @@ public class RewardsManager : Singleton<RewardsManager>
             webView.Show(false, UniWebViewTransitionEdge.None, 0.4F);
         }else
         {
-            ProgressBar.UpdateLabel(string.Format("Internet connection is required to load Reward Page!", (object)("")));
+            ProgressBar.UpdateLabel("Internet connection is required to load Reward Page!");
         }
     }
     void OnWebContentProcessTerminated(UniWebView webView)
@@ -134,7 +134,7 @@ public class RewardsManager : Singleton<RewardsManager>
     void OnPageErrorReceived(UniWebView webView, int errorCode, string errorMessage)
     {
         Debug.Log("OnPageErrorReceived: " + errorMessage);
-        ProgressBar.UpdateLabel(string.Format(errorMessage, (object)("")));
+        ProgressBar.UpdateLabel(string.Format(errorMessage, ""));
     }
     public void HideWebView()
     {
@@ -143,7 +143,7 @@ public class RewardsManager : Singleton<RewardsManager>
             webView.Hide(false, UniWebViewTransitionEdge.None, 0.4F);
             DestroyWebView();
         }
-        Singleton<AnalyticsManager>.Instance.Custom("Reward Page Closed");
+        AnalyticsManager.Instance.Custom("Reward Page Closed");
     }
     public void DestroyWebView()
     {
@@ -162,7 +162,7 @@ public class RewardsManager : Singleton<RewardsManager>
         }
         webView.Reload();
         webView.SetSpinnerText("Loading Reward Page..");
-        ProgressBar.UpdateLabel(string.Format("", (object)("")));
+        ProgressBar.UpdateLabel("");
     }
 
     public ProgressBarView ProgressBar;
