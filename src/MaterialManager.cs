@@ -186,8 +186,8 @@ public class MaterialManager : Singleton<MaterialManager>
             {
                 // Lerp factor is delay times frame time, about 0.5 * 0.016 = 0.008 per frame at 60
                 // fps, an exponential approach to the target.
-                var m = Color.Lerp(mat.GetColor("_Color"), colors.MainColor, (delay) * Time.deltaTime);
-                var f = Color.Lerp(mat.GetColor("_FogColor"), colors.FogColor, (delay) * Time.deltaTime);
+                var m = Color.Lerp(mat.GetColor("_Color"), colors.MainColor, delay * Time.deltaTime);
+                var f = Color.Lerp(mat.GetColor("_FogColor"), colors.FogColor, delay * Time.deltaTime);
 
                 if (mode == FogUpdateMode.FogAndColor)
                 {
@@ -201,7 +201,7 @@ public class MaterialManager : Singleton<MaterialManager>
                 else if (mode == FogUpdateMode.Invert)
                 {                   
                     // Invert mode fades _Color towards WhiteStrip at twice that rate.
-                    m = Color.Lerp(mat.GetColor("_Color"), colors.WhiteStrip, ((delay * 2)) * Time.deltaTime);
+                    m = Color.Lerp(mat.GetColor("_Color"), colors.WhiteStrip, delay * 2 * Time.deltaTime);
 
                     mat.SetColor("_Color", m);
                     mat.SetColor("_FogColor", f);

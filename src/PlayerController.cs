@@ -149,7 +149,7 @@ public class PlayerController : MonoBehaviour
                 {
                     // Position is moved directly rather than by velocity, so the rigidbody only
                     // matters while falling.
-                    gameObject.transform.position = new Vector3(transform.position.x - (actualSpeed) * Time.deltaTime, transform.position.y, transform.position.z); ;
+                    gameObject.transform.position = new Vector3(transform.position.x - actualSpeed * Time.deltaTime, transform.position.y, transform.position.z);
                 }
             }
             else
@@ -160,7 +160,7 @@ public class PlayerController : MonoBehaviour
                 }
                 else
                 {
-                    gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z + (actualSpeed) * Time.deltaTime); ;
+                    gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z + actualSpeed * Time.deltaTime);
                 }
             }
         }

@@ -32,9 +32,9 @@ public class Ad
 
 public class Messages
 {
-    public System.Collections.Generic.List<string> common { get; set; }
-    public System.Collections.Generic.List<string> android { get; set; }
-    public System.Collections.Generic.List<string> ios { get; set; }
+    public List<string> common { get; set; }
+    public List<string> android { get; set; }
+    public List<string> ios { get; set; }
 }
 
 /// <summary>
@@ -45,7 +45,7 @@ public class Rewards
     public bool active { get; set; }
     public string message { get; set; }
     public Messages messages { get; set; }
-    public System.Collections.Generic.List<string> lables { get; set; }
+    public List<string> lables { get; set; }
     public int refresh_interval { get; set; }
 }
 
